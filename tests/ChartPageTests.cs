@@ -36,6 +36,7 @@ public class ChartPageTests
     [Theory]
     [InlineData(Bar + "&maxvalue=10&pointername=a&pointergroup=g&pointervalue=1")]
     [InlineData(Pie + "&pointername=a&pointervalue=1")]
+    [InlineData("Common/UserControls/flotr/radar.aspx?width=400&height=300&maxvalue=10&pointername=a&pointergroup=g&pointervalue=1")]
     public void EveryScriptAndStylesheetIsServed(string path)
     {
         var page = new Uri(Site.Root, path);
