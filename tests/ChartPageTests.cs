@@ -45,6 +45,16 @@ public class ChartPageTests
         Assert.All(links, link => Assert.Equal(200, Site.Status(new Uri(page, link))));
     }
 
+    [Theory]
+    [InlineData("bar.aspx?maxvalue=10&pointergroup=g&pointervalue=1", "")]
+    [InlineData("pie.aspx?pointervalue=1", ";margin-top:10px")]
+    [InlineData("radar.aspx?maxvalue=10&pointergroup=g&pointervalue=1", "")]
+    public void WidthAndHeightGoIntoTheStyleOnlyAsNumbers(string path, string rest)
+    {
+        var page = Site.Get("Common/UserControls/flotr/" + path + "&pointername=a&width=wide&height=300");
+        Assert.Contains("style=\"width:nullpx;height:300px" + rest + "\"", page);
+    }
+
     [Fact]
     public void BarLabelsEveryJumpthNameFromTenNamesOn()
     {

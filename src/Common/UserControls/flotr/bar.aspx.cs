@@ -52,9 +52,9 @@ public partial class Common_UserControls_flotr_bar : System.Web.UI.Page
         this.Page.ClientScript.RegisterClientScriptInclude("canvas2image", ProjSettings.ResoveURL("Common/Scripts/flotr/canvas2image.js", this.Page));
         this.Page.ClientScript.RegisterClientScriptInclude("canvastext", ProjSettings.ResoveURL("Common/Scripts/flotr/canvastext.js", this.Page));
         this.Page.ClientScript.RegisterClientScriptInclude("flotr", ProjSettings.ResoveURL("Common/Scripts/flotr/flotr.js", this.Page));
-        // Width and height are inserted without any check, so they are expected to be plain
-        // numbers like those the control sends.
-        divContainer.Attributes["style"] = "width:" + m_KeyWidth + "px;height:" + m_KeyHeight + "px";
+        // Width and height go into the style only as numbers; any other text becomes null, which the
+        // browser ignores.
+        divContainer.Attributes["style"] = "width:" + JsNumber(m_KeyWidth) + "px;height:" + JsNumber(m_KeyHeight) + "px";
     }
 
     protected string SetBarScript()

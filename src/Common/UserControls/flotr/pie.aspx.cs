@@ -55,7 +55,7 @@ public partial class Common_UserControls_flotr_pie : System.Web.UI.Page
         this.Page.ClientScript.RegisterClientScriptInclude("excanvas", ProjSettings.ResoveURL("Common/Scripts/jqPlot/excanvas.min.js", this.Page));
 
         // The top margin adds space above the pie inside the frame.
-        divContainer.Attributes["style"] = "width:" + m_KeyWidth + "px;height:" + m_KeyHeight + "px;margin-top:10px";
+        divContainer.Attributes["style"] = "width:" + JsNumber(m_KeyWidth) + "px;height:" + JsNumber(m_KeyHeight) + "px;margin-top:10px";
     }
 
     protected string SetPieScript()

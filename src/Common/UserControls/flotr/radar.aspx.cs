@@ -49,7 +49,7 @@ public partial class Common_UserControls_flotr_radar_aspx : System.Web.UI.Page
         this.Page.ClientScript.RegisterClientScriptInclude("canvastext", ProjSettings.ResoveURL("Common/Scripts/flotr/canvastext.js", this.Page));
         this.Page.ClientScript.RegisterClientScriptInclude("flotr", ProjSettings.ResoveURL("Common/Scripts/flotr/flotr.js", this.Page));
 
-        divContainer.Attributes["style"] = "width:" + m_KeyWidth + "px;height:" + m_KeyHeight + "px";
+        divContainer.Attributes["style"] = "width:" + JsNumber(m_KeyWidth) + "px;height:" + JsNumber(m_KeyHeight) + "px";
     }
 
     protected string SetRadarScript()
