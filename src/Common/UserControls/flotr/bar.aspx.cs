@@ -21,7 +21,7 @@ public partial class Common_UserControls_flotr_bar : System.Web.UI.Page
         m_KeyWidth = Server.UrlDecode(Request.QueryString["width"]);
         m_KeyHeight = Server.UrlDecode(Request.QueryString["height"]);
         m_KeyMaxValue = Server.UrlDecode(Request.QueryString["maxvalue"]);
-        m_KeyPointerName = Server.UrlDecode(Request.QueryString["pointername"]); ;
+        m_KeyPointerName = Server.UrlDecode(Request.QueryString["pointername"]);
         m_KeyPointerGroup = Server.UrlDecode(Request.QueryString["pointergroup"]);
         m_KeyPointerValue = Server.UrlDecode(Request.QueryString["pointervalue"]);
     }
@@ -122,7 +122,7 @@ public partial class Common_UserControls_flotr_bar : System.Web.UI.Page
 
             if (intJump != 0)
             {
-                strScripts.AppendLine("[" + i.ToString() + ",'" + (((i) % intJump == 0) ? JsString(m_KeyPointerName.Split(',')[i]) : "") + "']");
+                strScripts.AppendLine("[" + i.ToString() + ",'" + ((i % intJump == 0) ? JsString(m_KeyPointerName.Split(',')[i]) : "") + "']");
 
             }
             else
