@@ -147,13 +147,13 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
     {
         try
         {
-            int a;
+            int intValue;
 
             // An empty maximum is an error; any text that does not parse as Int32 is a second kind
             // of error.
-            if (_sMaxValue.ToString().Trim() != "")
+            if (_sMaxValue.Trim() != "")
             {
-                if (!Int32.TryParse(_sMaxValue.ToString().Trim(), out a))
+                if (!Int32.TryParse(_sMaxValue.Trim(), out intValue))
                 {
                     _sError += "指標最大值須為數值<br/>";
                 }
@@ -166,7 +166,7 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
             // the first name is empty.
             for (int j = 0; j < _sPointerName.Split(',').Length; j++)
             {
-                if (_sPointerName.Split(',')[j].ToString().Trim() == "")
+                if (_sPointerName.Split(',')[j].Trim() == "")
                 {
                     _sError += "第" + Convert.ToString(j + 1) + "個指標名稱不得為空<br/>";
                 }
@@ -178,11 +178,11 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
             {
                 for (int i = 0; i < _sPointerGroup.Split(',').Length; i++)
                 {
-                    if (_sPointerGroup.Split(',')[i].ToString().Trim() == "")
+                    if (_sPointerGroup.Split(',')[i].Trim() == "")
                     {
                         _sError += "第" + Convert.ToString(i + 1) + "個值組名稱不得為空<br/>";
                     }
-                    if (_sPointerValue.Split(';')[i].ToString().Trim() == "")
+                    if (_sPointerValue.Split(';')[i].Trim() == "")
                     {
                         _sError += "第" + Convert.ToString(i + 1) + "組值組群組內容不得為空<br/>";
                     }
@@ -197,14 +197,14 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
 
             for (int i = 0; i < _sPointerValue.Split(';').Length; i++)
             {
-                string st = _sPointerValue.Split(';')[i].ToString().Trim();
+                string st = _sPointerValue.Split(';')[i].Trim();
                 string stValue = "";
 
                 if (_sPointerName.Split(',').Length == st.Split(',').Length)
                 {
                     for (int j = 0; j < st.Split(',').Length; j++)
                     {
-                        if (st.Split(',')[j].ToString().Trim() == "")
+                        if (st.Split(',')[j].Trim() == "")
                         {
                             _sError += "第" + (i + 1).ToString() +
                                 "組值組群組第" + (j + 1).ToString() + "個值不得為空<br/>";
@@ -212,8 +212,8 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
 
                         // A value is kept only if both it and the maximum parse as Int32. When the
                         // maximum is bad, every value also reports an error here.
-                        if (Int32.TryParse(st.Split(',')[j].ToString().Trim(), out a) &&
-                           Int32.TryParse(_sMaxValue.ToString().Trim(), out a))
+                        if (Int32.TryParse(st.Split(',')[j].Trim(), out intValue) &&
+                           Int32.TryParse(_sMaxValue.Trim(), out intValue))
                         {
                             if (stValue != "")
                             {
@@ -222,13 +222,13 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.UserControl
 
                             // Values at or above the maximum are clamped to it, so with max 100
                             // the group "50,120" becomes "50,100".
-                            if (Convert.ToInt32(st.Split(',')[j].ToString().Trim()) >= Convert.ToInt32(_sMaxValue))
+                            if (Convert.ToInt32(st.Split(',')[j].Trim()) >= Convert.ToInt32(_sMaxValue))
                             {
                                 stValue += _sMaxValue;
                             }
                             else
                             {
-                                stValue += st.Split(',')[j].ToString().Trim();
+                                stValue += st.Split(',')[j].Trim();
                             }
                         }
                         else
